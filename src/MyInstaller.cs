@@ -47,8 +47,8 @@ namespace CustomInstaller
 		{
             #region replace in the file
             string thestring = "";
-            string t = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
-			string thedir = Path.Combine(Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location), "SmartDeviceApplication\\BuildCab\\BuildCab.bat");
+            string installDir = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
+			string thedir = Path.Combine(installDir, "SmartDeviceApplication\\BuildCab\\BuildCab.bat");
             try
             {
 				using (StreamReader sr = File.OpenText(thedir))
@@ -57,7 +57,7 @@ namespace CustomInstaller
                     // Every occurrence of the old source root, trailing backslash included,
                     // becomes the install folder plus a backslash, so relative parts after it stay
                     // intact; a file without that text is rewritten unchanged.
-                    thestring = thestring.Replace("C:\\Program Files\\Jalvato\\SmartCurrency Sources\\", t + "\\");
+                    thestring = thestring.Replace("C:\\Program Files\\Jalvato\\SmartCurrency Sources\\", installDir + "\\");
 				}
 				// The reader is closed before this point because File.CreateText truncates the
 				// same file, and opening it while still being read would fail.
@@ -74,13 +74,13 @@ namespace CustomInstaller
 			
 			// The second file gets the same replacement, again resolved relative to the folder
 			// holding this installer assembly.
-			thedir = Path.Combine(Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location),"SmartDeviceApplication\\BuildCab\\SmartDeviceCurrency_PPC.inf");
+			thedir = Path.Combine(installDir, "SmartDeviceApplication\\BuildCab\\SmartDeviceCurrency_PPC.inf");
 			try
 			{
 				using (StreamReader sr = File.OpenText(thedir))
 				{
 					thestring = sr.ReadToEnd();
-					thestring = thestring.Replace("C:\\Program Files\\Jalvato\\SmartCurrency Sources\\", t + "\\");
+					thestring = thestring.Replace("C:\\Program Files\\Jalvato\\SmartCurrency Sources\\", installDir + "\\");
 				}
 				using (StreamWriter writer = File.CreateText(thedir))
 				{
