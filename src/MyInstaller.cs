@@ -48,10 +48,10 @@ namespace CustomInstaller
             #region replace in the file
             string thestring = "";
             string installDir = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
-			string thedir = Path.Combine(installDir, "SmartDeviceApplication\\BuildCab\\BuildCab.bat");
+			string filePath = Path.Combine(installDir, "SmartDeviceApplication\\BuildCab\\BuildCab.bat");
             try
             {
-				using (StreamReader sr = File.OpenText(thedir))
+				using (StreamReader sr = File.OpenText(filePath))
 				{
 					thestring = sr.ReadToEnd();
                     // Every occurrence of the old source root, trailing backslash included,
@@ -61,7 +61,7 @@ namespace CustomInstaller
 				}
 				// The reader is closed before this point because File.CreateText truncates the
 				// same file, and opening it while still being read would fail.
-				using (StreamWriter writer = File.CreateText(thedir))
+				using (StreamWriter writer = File.CreateText(filePath))
 				{
 					writer.Write(thestring);
 					writer.Flush();
@@ -74,15 +74,15 @@ namespace CustomInstaller
 			
 			// The second file gets the same replacement, again resolved relative to the folder
 			// holding this installer assembly.
-			thedir = Path.Combine(installDir, "SmartDeviceApplication\\BuildCab\\SmartDeviceCurrency_PPC.inf");
+			filePath = Path.Combine(installDir, "SmartDeviceApplication\\BuildCab\\SmartDeviceCurrency_PPC.inf");
 			try
 			{
-				using (StreamReader sr = File.OpenText(thedir))
+				using (StreamReader sr = File.OpenText(filePath))
 				{
 					thestring = sr.ReadToEnd();
 					thestring = thestring.Replace("C:\\Program Files\\Jalvato\\SmartCurrency Sources\\", installDir + "\\");
 				}
-				using (StreamWriter writer = File.CreateText(thedir))
+				using (StreamWriter writer = File.CreateText(filePath))
 				{
 					writer.Write(thestring);
 					writer.Flush();
